@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class MainMenu : MonoBehaviour {
+    Dropdown dd;
+    List<string> options;
+
+    Dropdown ddt;
+    /// <summary>
+    /// Team counts offered to the player; the chosen text is parsed into GameSet.teams.
+    /// </summary>
+    List<string> at = new List<string>(new string[] {"1", "2", "3", "4"});
+
+    void Awake() {
+        dd = GameObject.Find("Dropdown").GetComponent<Dropdown>();
+        ddt = GameObject.Find("DropdownTeams").GetComponent<Dropdown>();
+
+        options = new List<string>();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath)) {
+            if (File.Exists(file) && file.IndexOf(".dat") != -1) {
+                // Unlike the editor list there is no "New Set" entry, so dd.value indexes options
+                // directly.
+                string name = file.Substring(file.LastIndexOf("\\") + 1);
+                options.Add(name);
+            }
+        }
+        dd.AddOptions(options);
+        ddt.AddOptions(at);
+    }
+
+    public void Play() {
+        // Expects at least one saved set; with an empty list this index is out of range.
+        GameSet.selectedSet = SaveLoad.Load(options[dd.value]);
+        GameSet.teams = System.Int32.Parse(at[ddt.value]);
+        SceneManager.LoadScene("Game");
+    }
+
+    public void Create() {
+        SceneManager.LoadScene("Create");
+    }
+
+    public void Quit() {
+        Application.Quit();
+        Debug.Log("Quit");
+    }
+}
