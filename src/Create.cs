@@ -34,9 +34,7 @@ public class Create : MonoBehaviour {
         options.Add("New Set");
         foreach (string file in Directory.GetFiles(Application.persistentDataPath)) {
             if (File.Exists(file) && file.IndexOf(".dat") != -1) {
-                // Only backslash separators are stripped; with forward slashes the whole path
-                // stays as the option text.
-                string _name = file.Substring(file.LastIndexOf("\\") + 1);
+                string _name = Path.GetFileName(file);
                 options.Add(_name);
                 Debug.Log(_name);
             }

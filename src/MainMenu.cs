@@ -23,7 +23,7 @@ public class MainMenu : MonoBehaviour {
             if (File.Exists(file) && file.IndexOf(".dat") != -1) {
                 // Unlike the editor list there is no "New Set" entry, so dd.value indexes options
                 // directly.
-                string name = file.Substring(file.LastIndexOf("\\") + 1);
+                string name = Path.GetFileName(file);
                 options.Add(name);
             }
         }
