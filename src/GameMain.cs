@@ -46,6 +46,7 @@ public class GameMain : MonoBehaviour {
 
         if (gs == null) {
             SceneManager.LoadScene("Menu");
+            return;
         } else {
             title.text = gs.getName();
         }

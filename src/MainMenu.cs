@@ -32,7 +32,10 @@ public class MainMenu : MonoBehaviour {
     }
 
     public void Play() {
-        // Expects at least one saved set; with an empty list this index is out of range.
+        // With no saved set there is nothing to play.
+        if (options.Count == 0) {
+            return;
+        }
         GameSet.selectedSet = SaveLoad.Load(options[dd.value]);
         GameSet.teams = System.Int32.Parse(at[ddt.value]);
         SceneManager.LoadScene("Game");

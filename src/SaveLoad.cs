@@ -20,8 +20,12 @@ public class SaveLoad : MonoBehaviour {
         // The binder refuses any type other than GameSet, so an unrelated file fails with a
         // SerializationException instead of building other objects.
         converter.Binder = new GameSetBinder();
-        GameSet gs = (GameSet)converter.Deserialize(dataStream);
-        dataStream.Close();
+        GameSet gs;
+        try {
+            gs = (GameSet)converter.Deserialize(dataStream);
+        } finally {
+            dataStream.Close();
+        }
 
         return gs;
     }

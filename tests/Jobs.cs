@@ -92,6 +92,10 @@ public class Jobs : IDisposable {
         Assert.DoesNotContain("Team3: Team 3 Score : 0", screen);
         Assert.Contains("Turn1: turn", screen);
         Assert.DoesNotContain("Turn2: turn", screen);
+
+        File.Delete(Path.Combine(dir, "Quiz.dat"));
+        Assert.Contains("[Play]", Run("click Play"));
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
     }
 
     [Fact]
@@ -136,6 +140,14 @@ public class Jobs : IDisposable {
     [Fact]
     public void EscapeReturnsToMenu() {
         Assert.Contains("[Play]", Run("click Play; key escape"));
+
+        StringWriter o = new StringWriter();
+        Console.SetOut(o);
+        GameSet.selectedSet = null;
+        Engine.Start("Game");
+        Engine.Frame();
+        Assert.DoesNotContain("Exception", o.ToString());
+        Assert.Contains(Engine.Objects, g => g.name == "Play");
     }
 
     [Fact]

@@ -39,6 +39,9 @@ public class SaveFiles : IDisposable {
             new BinaryFormatter().Serialize(f, new List<string> { "x" });
         }
         Assert.Throws<SerializationException>(() => SaveLoad.Load("other.dat"));
+
+        SaveLoad.Save(new GameSet("other", new string[5], new string[25], new string[25]));
+        Assert.Equal("other", SaveLoad.Load("other.dat").getName());
     }
 
     [Fact]
