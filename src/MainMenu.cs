@@ -12,7 +12,7 @@ public class MainMenu : MonoBehaviour {
     /// <summary>
     /// Team counts offered to the player; the chosen text is parsed into GameSet.teams.
     /// </summary>
-    List<string> at = new List<string>(new string[] {"1", "2", "3", "4"});
+    List<string> teamCounts = new List<string>(new string[] {"1", "2", "3", "4"});
 
     void Awake() {
         dd = GameObject.Find("Dropdown").GetComponent<Dropdown>();
@@ -28,7 +28,7 @@ public class MainMenu : MonoBehaviour {
             }
         }
         dd.AddOptions(options);
-        ddt.AddOptions(at);
+        ddt.AddOptions(teamCounts);
     }
 
     public void Play() {
@@ -37,7 +37,7 @@ public class MainMenu : MonoBehaviour {
             return;
         }
         GameSet.selectedSet = SaveLoad.Load(options[dd.value]);
-        GameSet.teams = System.Int32.Parse(at[ddt.value]);
+        GameSet.teams = System.Int32.Parse(teamCounts[ddt.value]);
         SceneManager.LoadScene("Game");
     }
 
