@@ -98,10 +98,10 @@ public class GameMain : MonoBehaviour {
         RectTransform qp = qPanel.GetComponent<RectTransform>();
 
 
-        int i = int.Parse(name.Substring(0, 1));
-        int i2 = int.Parse(name.Substring(name.Length - 1, 1));
+        int row = int.Parse(name.Substring(0, 1));
+        int column = int.Parse(name.Substring(name.Length - 1, 1));
         // For example row 2, column 3 gives index (2-1)*5+(3-1) = 7.
-        questionText.GetComponent<Text>().text = gs.getQuestions()[(i - 1) * 5 + (i2 - 1)];
+        questionText.GetComponent<Text>().text = gs.getQuestions()[(row - 1) * 5 + (column - 1)];
 
         // Grows the panel from inset 300/200 to full size in 100 steps of 0.01 s; top reaches
         // exactly 0 because 200 is a multiple of 2.
@@ -129,7 +129,7 @@ public class GameMain : MonoBehaviour {
         wrongButton.SetActive(false);
 
         if (correct) {
-            questionText.GetComponent<Text>().text = gs.getAnswers()[(i - 1) * 5 + (i2 - 1)];
+            questionText.GetComponent<Text>().text = gs.getAnswers()[(row - 1) * 5 + (column - 1)];
             yield return new WaitForSecondsRealtime(3f);
         }
 
