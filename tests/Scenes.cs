@@ -4,13 +4,13 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Each job of the game, driven through the host with typed commands.</summary>
+/// <summary>The menu, editor and game scenes, driven through the host with typed commands.</summary>
 [Collection("engine")]
-public class Jobs : IDisposable {
+public class Scenes : IDisposable {
     readonly string dir = Directory.CreateTempSubdirectory().FullName;
     string[] log;
 
-    public Jobs() {
+    public Scenes() {
         Application.persistentDataPath = dir;
         string[] questions = new string[25];
         string[] answers = new string[25];
